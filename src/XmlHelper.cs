@@ -45,6 +45,11 @@ public class XmlHelper
                 reader.Close();
             }
         }
+
+        if (validationError != "")
+        {
+            throw new ApplicationException("Error validating XML document against schema file " + schemaFile + ":" + validationError);
+        }
     }
 
     public string GetElement(string xPath, XmlNode xmlNode, XmlNamespaceManager nsmgr)

@@ -54,6 +54,14 @@ public class WebHost : MarshalByRefObject
         Begin("");
         new helper().writeTrace(description, message);
     }
+
+    public void Validate(string requestId)
+    {
+        Begin("");
+        XmlDocument request = (XmlDocument)new helper().getXMLDoc("request.xml").CloneNode(true);
+        request.GetElementsByTagName("RequestID")[0].InnerText = requestId;
+        new XmlHelper().ValidateXml("request.xsd", request);
+    }
 }
 
 public static class Web

@@ -38,4 +38,13 @@ public class XmlHelperTests
     {
         Assert.Equal("configuration", Web.Host.ConfigFile("Web.config"));
     }
+
+    [Fact]
+    public void ValidateXml_PassesAFittingRequestAndRaisesTheSchemaErrors()
+    {
+        Web.Host.Validate("42");
+        ApplicationException e = Assert.Throws<ApplicationException>(() => Web.Host.Validate("forty-two"));
+        Assert.Contains("request.xsd", e.Message);
+        Assert.Contains("forty-two", e.Message);
+    }
 }
