@@ -28,10 +28,11 @@ public class WebHost : MarshalByRefObject
     public string Transform(string xsltName)
     {
         Begin("");
-        XmlDocument request = new helper().getXMLDoc("request.xml");
+        helper hp = new helper();
+        XmlDocument request = hp.getXMLDoc("request.xml");
         XsltArgumentList args = new XsltArgumentList();
         args.AddParam("title", "", "Request 42");
-        return new helper().getXslTransformation(xsltName, request, args).OuterXml + "|" +
+        return hp.getXslTransformation(xsltName, request, args).OuterXml + "|" +
                new XmlHelper().getXslTransformation(xsltName, request, args).OuterXml;
     }
 
