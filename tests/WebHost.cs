@@ -5,6 +5,10 @@ using System.Web.Hosting;
 using System.Xml;
 using System.Xml.Xsl;
 using FrontOfficeReqFieldHTMLGenerator;
+using Xunit;
+
+// The tests share one hosted AppDomain and one day's log file: they run one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Runs the helpers in an ASP.NET-hosted AppDomain whose root is the tests' web/ folder, so that
 // MapPath, Cache and the appSettings of web/Web.config work; results come back as strings
