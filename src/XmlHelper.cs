@@ -136,7 +136,7 @@ public class XmlHelper
                         {
                             for (int i = 0; i < node.ChildNodes[lastIndex].ChildNodes.Count; i++)
                             {
-                                fieldValue += node.ChildNodes[lastIndex].ChildNodes[i].Name + ": " + node.ChildNodes[lastIndex].ChildNodes[i].InnerText + "<br/>";
+                                fieldValue += node.ChildNodes[lastIndex].ChildNodes[i].Name + ": " + HttpUtility.HtmlEncode(node.ChildNodes[lastIndex].ChildNodes[i].InnerText) + "<br/>";
                             }
                         }
 
@@ -149,15 +149,15 @@ public class XmlHelper
                                 {
                                     if (asset.HasChildNodes)
                                     {
-                                        fieldValue += "RequestAssetID: " + GetElement("n:RequestAssetID", asset, nsmgr) + "<br/>";
-                                        fieldValue += "AssetIdentifier: " + GetElement("n:AssetIdentifier", asset, nsmgr) + "<br/>";
-                                        fieldValue += "Tag: " + GetElement("n:Tag", asset, nsmgr) + "<br/>";
-                                        fieldValue += "Type: " + GetElement("n:Type", asset, nsmgr) + "<br/>";
-                                        fieldValue += "Name: " + GetElement("n:Name", asset, nsmgr) + "<br/>";
-                                        fieldValue += "Owner: " + GetElement("n:Owner", asset, nsmgr) + "<br/>";
-                                        fieldValue += "SerialNumber: " + GetElement("n:SerialNumber", asset, nsmgr) + "<br/>";
-                                        fieldValue += "ModelNumber: " + GetElement("n:ModelNumber", asset, nsmgr) + "<br/>";
-                                        fieldValue += "Url: " + GetElement("n:Url", asset, nsmgr) + "<br/>";
+                                        fieldValue += "RequestAssetID: " + HttpUtility.HtmlEncode(GetElement("n:RequestAssetID", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "AssetIdentifier: " + HttpUtility.HtmlEncode(GetElement("n:AssetIdentifier", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "Tag: " + HttpUtility.HtmlEncode(GetElement("n:Tag", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "Type: " + HttpUtility.HtmlEncode(GetElement("n:Type", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "Name: " + HttpUtility.HtmlEncode(GetElement("n:Name", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "Owner: " + HttpUtility.HtmlEncode(GetElement("n:Owner", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "SerialNumber: " + HttpUtility.HtmlEncode(GetElement("n:SerialNumber", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "ModelNumber: " + HttpUtility.HtmlEncode(GetElement("n:ModelNumber", asset, nsmgr)) + "<br/>";
+                                        fieldValue += "Url: " + HttpUtility.HtmlEncode(GetElement("n:Url", asset, nsmgr)) + "<br/>";
                                     }
                                 }
                             }
@@ -167,18 +167,18 @@ public class XmlHelper
                         {
                             for (int i = 0; i < node.ChildNodes[lastIndex].ChildNodes.Count; i++)
                             {
-                                fieldValue += node.ChildNodes[lastIndex].ChildNodes[i].Name + ": " + node.ChildNodes[lastIndex].ChildNodes[i].InnerText + "<br/>";
+                                fieldValue += node.ChildNodes[lastIndex].ChildNodes[i].Name + ": " + HttpUtility.HtmlEncode(node.ChildNodes[lastIndex].ChildNodes[i].InnerText) + "<br/>";
                             }
                         }
                         if (node.ChildNodes[lastIndex].Name == "SingleValueType")
                         {
-                            fieldValue = node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText;
+                            fieldValue = HttpUtility.HtmlEncode(node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText);
                         }
                     }
                     else
                     {
                         //For MulitCheck only object available. forms we choose.
-                        fieldValue = node.SelectSingleNode("n:FieldValue", nsmgr).InnerText;
+                        fieldValue = HttpUtility.HtmlEncode(node.SelectSingleNode("n:FieldValue", nsmgr).InnerText);
                     }
 
                 }

@@ -169,7 +169,7 @@ public class helper
 
                     string returnField = ProcessTag(xDoc, nextTag, nsMgr, false);
 
-                    newCommand = newCommand.Replace("[" + nextTag + "]", returnField);
+                    newCommand = newCommand.Replace("[" + nextTag + "]", HttpUtility.HtmlEncode(returnField));
                 }
                 else
                 {

@@ -9,6 +9,6 @@ public class GeneratorTests
     {
         string xml = File.ReadAllText(Path.Combine(Web.Root, "request.xml"));
         string query = "xml=" + HttpUtility.UrlEncode(xml) + "&template=" + HttpUtility.UrlEncode("<p>[COLOUR] [SIZE\\h]</p>");
-        Assert.Equal("<p>Blue 20</p>", Web.Host.Generate(query));
+        Assert.Equal("<p>Blue &amp; Green 20</p>", Web.Host.Generate(query));
     }
 }

@@ -13,7 +13,7 @@ public class HelperTests
         XmlNamespaceManager nsMgr;
         XmlDocument request = Web.Request(out nsMgr);
         string html = new helper().ParseCommandLine(request, nsMgr, "<p>[colour]</p><p>[SIZE\\w]</p><p>[n:BXML/n:RequestHeader/n:RequestID]</p><p>[NONE]</p>");
-        Assert.Equal("<p>Blue</p><p>10</p><p>42</p><p></p>", html);
+        Assert.Equal("<p>Blue &amp; Green</p><p>10</p><p>42</p><p></p>", html);
     }
 
     [Fact]

@@ -5,11 +5,11 @@ using Xunit;
 public class XmlHelperTests
 {
     [Theory]
-    [InlineData("colour", false, "Colour", "Blue")]
+    [InlineData("colour", false, "Colour", "Blue &amp; Green")]
     [InlineData("DAYS", true, "Days", "Mon;Fri")]
-    [InlineData("OWNER", false, "Owner", "Name: Ann Lee<br/>Email: ann@example.com<br/>")]
-    [InlineData("SITE", false, "Site", "Street: 1 High St<br/>Town: Leeds<br/>")]
-    [InlineData("KIT", false, "Kit", "RequestAssetID: 7<br/>AssetIdentifier: <br/>Tag: <br/>Type: <br/>Name: Laptop<br/>Owner: <br/>SerialNumber: <br/>ModelNumber: <br/>Url: <br/>")]
+    [InlineData("OWNER", false, "Owner", "Name: Ann Lee<br/>Email: Ann Lee &lt;ann@example.com&gt;<br/>")]
+    [InlineData("SITE", false, "Site", "Street: Smith &amp; Sons, 1 High St<br/>Town: Leeds<br/>")]
+    [InlineData("KIT", false, "Kit", "RequestAssetID: 7<br/>AssetIdentifier: <br/>Tag: <br/>Type: <br/>Name: Laptop &amp; dock<br/>Owner: <br/>SerialNumber: <br/>ModelNumber: <br/>Url: <br/>")]
     public void getHeaderUDF_GivesNameAndValue(string fieldCode, bool mc, string fieldName, string fieldValue)
     {
         XmlNamespaceManager nsMgr;
