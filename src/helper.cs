@@ -140,13 +140,10 @@ public class helper
 
     public string ParseCommandLine(XmlDocument xDoc, XmlNamespaceManager nsMgr, string xmlTemplate)
     {
-        XmlHelper hp = new XmlHelper();
-
         //1. Find [  and ] for the next tag (if any)
 
         bool gotNextTag = true;
         int index = 0;
-        string nextTagFull = "";
         string nextTag = "";
         string newCommand = xmlTemplate;
 
@@ -162,10 +159,9 @@ public class helper
                     index++;
 
                     // Got a "[" delimitier
-                    int i2 = cachedCommand.IndexOf("]", index);
+                    int closeIndex = cachedCommand.IndexOf("]", index);
 
-                    nextTagFull = cachedCommand.Substring(index, i2 - index);
-                    nextTag = nextTagFull;
+                    nextTag = cachedCommand.Substring(index, closeIndex - index);
 
                     string returnField = ProcessTag(xDoc, nextTag, nsMgr, false);
 
