@@ -177,7 +177,7 @@ public class XmlHelper
                     }
                     else
                     {
-                        //For MulitCheck only object available. forms we choose.
+                        //For MultiCheck only object available. forms we choose.
                         fieldValue = HttpUtility.HtmlEncode(node.SelectSingleNode("n:FieldValue", nsmgr).InnerText);
                     }
 

@@ -29,7 +29,7 @@ public class helper
         return Url;
     }
 
-    // Bads this helper function to save time during development
+    // Added this helper function to save time during development
     public SqlParameter CreateParameter<T>(string parameterName, SqlDbType parameterType, T parameterValue, int parameterSize)
     {
         SqlParameter objParameter = new SqlParameter();
@@ -158,7 +158,7 @@ public class helper
                     // Got a "[" so subtract this
                     index++;
 
-                    // Got a "[" delimitier
+                    // Got a "[" delimiter
                     int closeIndex = cachedCommand.IndexOf("]", index);
 
                     nextTag = cachedCommand.Substring(index, closeIndex - index);
@@ -173,7 +173,7 @@ public class helper
                 }
                 if (index >= cachedCommand.Length)
                 {
-                    // We has searched all the text and found no more tags
+                    // We have searched all the text and found no more tags
                     gotNextTag = false;
                 }
             }
