@@ -188,21 +188,21 @@ public class helper
     public string ProcessTag(XmlDocument xmlDoc, string fieldCode, XmlNamespaceManager nsmgr, bool mc)
     {
         XmlHelper xh = new XmlHelper();
-        string temp = "";
+        string fieldValue = "";
 
         if (fieldCode.ToUpper().StartsWith("N:BXML"))
         {
             // Simply pass out the full xpath constructed in the tag
-            temp = xh.GetElement(fieldCode.Replace("[", "").Replace("]", ""), xmlDoc, nsmgr);
+            fieldValue = xh.GetElement(fieldCode.Replace("[", "").Replace("]", ""), xmlDoc, nsmgr);
             
         }
         else
         {
-            XmlNodeList t1 = xmlDoc.GetElementsByTagName("RequestHeader");
+            XmlNodeList RH_List = xmlDoc.GetElementsByTagName("RequestHeader");
 
-            foreach (XmlNode t in t1)
+            foreach (XmlNode xNode_RH in RH_List)
             {
-                XmlNodeList UDFList = t.SelectNodes("n:UserFields/n:UserField", nsmgr);
+                XmlNodeList UDFList = xNode_RH.SelectNodes("n:UserFields/n:UserField", nsmgr);
                 if (UDFList.Count > 0)
                 {
 
@@ -218,11 +218,11 @@ public class helper
                             {
                                 if (mc)
                                 {
-                                    temp = getUDFFromXml(nestedTemplate[0], node.SelectSingleNode("n:FieldValue", nsmgr).InnerText, nestedTemplate[1]);
+                                    fieldValue = getUDFFromXml(nestedTemplate[0], node.SelectSingleNode("n:FieldValue", nsmgr).InnerText, nestedTemplate[1]);
                                 }
                                 else
                                 {
-                                    temp = getUDFFromXml(nestedTemplate[0], node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText, nestedTemplate[1]);
+                                    fieldValue = getUDFFromXml(nestedTemplate[0], node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText, nestedTemplate[1]);
                                 }
                             }
                         }
@@ -233,11 +233,11 @@ public class helper
                             {
                                 if (mc)
                                 {
-                                    temp = node.SelectSingleNode("n:FieldValue", nsmgr).InnerText;
+                                    fieldValue = node.SelectSingleNode("n:FieldValue", nsmgr).InnerText;
                                 }
                                 else
                                 {
-                                    temp = node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText;
+                                    fieldValue = node.SelectSingleNode("n:SingleValueType/n:Value", nsmgr).InnerText;
                                 }
                             }
                         }
@@ -246,7 +246,7 @@ public class helper
             }
         }
 
-        return temp;
+        return fieldValue;
     }
 
     private string getUDFFromXml(string UDFCode, string xDoc, string element)
