@@ -249,13 +249,13 @@ public class helper
         return fieldValue;
     }
 
-    private string getUDFFromXml(string UDFCode, string xDoc, string element)
+    private string getUDFFromXml(string UDFCode, string udfXml, string element)
     {
         string uTxt = "";
-        XmlDocument node = new XmlDocument();
-        node.XmlResolver = null;
-        node.LoadXml(xDoc);
-        XmlNodeList nodeList = node.GetElementsByTagName(element);
+        XmlDocument udfDoc = new XmlDocument();
+        udfDoc.XmlResolver = null;
+        udfDoc.LoadXml(udfXml);
+        XmlNodeList nodeList = udfDoc.GetElementsByTagName(element);
         foreach (XmlNode n in nodeList)
         {
             uTxt = n.InnerText;
